@@ -1,0 +1,109 @@
+using RalrarexCoreV2.Extension;
+using RalrarexCoreV2.Localization;
+using ItLibraryV1.Layer.SmartForm;
+using ItServiceV1.ViewModel.SmartForm;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ItServiceV1.Service.SmartForm
+{
+    public class UserService
+    {
+        private MenuMasterLayer _menuLayer;
+
+        public UserService()
+        {
+            _menuLayer = new MenuMasterLayer();
+        }
+
+        public UserService(MenuMasterLayer menuLayer)
+        {
+            _menuLayer = menuLayer;
+        }
+
+        public ResultModel<List<MenuMasterViewModel>> GetParent(string nik, int? noId, string id)
+        {
+            ResultModel<List<MenuMasterViewModel>> _result = new ResultModel<List<MenuMasterViewModel>>();
+            try
+            {
+                var _queryParent = _menuLayer.Get()
+                                            .Where(x => x.parent == null)
+                                            .OrderBy(v => v.urutan)
+                                            .AsQueryable();
+
+                var _queryParentViewModal = _queryParent.Select(x => new MenuMasterViewModel
+                {
+                    id = x.id,
+                    urutan = x.urutan,
+                    nama = x.nama,
+                    url = x.link
+                });
+                var _result1 = _queryParentViewModal.ToList();
+                foreach (var item in _result1)
+                {
+                    item.children = new List<MenuMasterViewModel>();
+                    var _queryChild = _menuLayer.Get().Where(j => j.parent == item.id.Value)
+                        .AsQueryable();
+                    var _result2 = _queryChild.Select(y => new MenuMasterViewModel
+                    {
+                        id = y.id,
+                        parent = y.parent,
+                        urutan = y.urutan,
+                        nama = y.nama,
+                        domain = y.domain,
+                        url = y.domain == "https://form.portal.example" ? y.link + "?id=" + id : y.link
+
+                    }).ToList();
+                    item.children.AddRange(_result2);
+
+                }
+                _result.Value = _result1;
+                _result.StatusCode = 200;
+                _result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
+            }
+            catch (Exception)
+            {
+                _result.StatusCode = 500;
+                _result.StatusMessage = string.Format(AppMessage.CORE_GET_FAIL);
+            }
+
+
+            return _result;
+        }
+
+        public ResultModel<List<MenuMasterViewModel>> GetChild(int? menuId)
+        {
+            ResultModel<List<MenuMasterViewModel>> _result = new ResultModel<List<MenuMasterViewModel>>();
+            try
+            {
+                var _queryParent = _menuLayer.Get()
+                                             .Where(x => x.id == menuId)
+                                             .AsQueryable();
+
+                var _queryParentViewModal = _queryParent.Select(x => new MenuMasterViewModel
+                {
+                    id = x.id,
+                    urutan = x.urutan,
+                    nama = x.nama,
+                    url = x.link
+                });
+
+                var _result1 = _queryParentViewModal.ToList();
+                _result.Value = _result1;
+                _result.StatusCode = 200;
+                _result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
+            }
+            catch (Exception)
+            {
+                _result.StatusCode = 500;
+                _result.StatusMessage = string.Format(AppMessage.CORE_GET_FAIL);
+            }
+
+
+            return _result;
+        }
+
+
+    }
+}
