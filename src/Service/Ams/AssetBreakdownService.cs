@@ -1,6 +1,6 @@
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Helper;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Extension;
+using BssCoreV2.Helper;
+using BssCoreV2.Localization;
 using HrLibraryV1.Layer;
 using ItLibraryV1.Layer.Ams;
 using ItLibraryV1.Model.Ams;

@@ -1,11 +1,11 @@
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Extension;
+using BssCoreV2.Localization;
 using ItLibraryV1.Layer.Ams;
 using ItServiceV1.ViewModel.Ams;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RalrarexCoreV2.Helper;
+using BssCoreV2.Helper;
 using HrLibraryV1.Layer;
 
 namespace ItServiceV1.Service.Ams

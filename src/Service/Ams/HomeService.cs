@@ -1,9 +1,6 @@
-using HrLibraryV1.Layer.Hris;
-using HrLibraryV1.Layer.Pcm;
-using RalrarexCoreV2.Constant;
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Localization;
-using ItLibraryV1.LabelConstant;
+using BssCoreV2.Constant;
+using BssCoreV2.Extension;
+using BssCoreV2.Localization;
 using ItLibraryV1.Layer.Ams;
 using ItLibraryV1.Model.Ams;
 using ItServiceV1.ViewModel.Ams;

@@ -1,5 +1,4 @@
 using BssCoreV2.Extension;
-using HrLibraryV1.Utility;
 using ItLibraryV1.Layer.Ams;
 using ItLibraryV1.Model.Ams;
 using ItServiceV1.ViewModel.Ams;

@@ -1,8 +1,8 @@
-using RalrarexCoreV2.Constant;
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Helper;
-using RalrarexCoreV2.Layer;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Constant;
+using BssCoreV2.Extension;
+using BssCoreV2.Helper;
+using BssCoreV2.Layer;
+using BssCoreV2.Localization;
 using HrLibraryV1.Layer;
 using HrLibraryV1.Model.Erp;
 using ItServiceV1.ViewModel.General;
@@ -111,7 +111,7 @@ namespace ItServiceV1.Service.General
             ResultModel<List<RoleViewModel>> _result = new ResultModel<List<RoleViewModel>>();
             try
             {
-                IQueryable<RalrarexCoreV2.Model.General.GeneralAccessModel> _query = _accessLayer.Get()
+                IQueryable<BssCoreV2.Model.General.GeneralAccessModel> _query = _accessLayer.Get()
                                         .Where(x => x.Nik == nik && x.AppName == "Ams" && x.AccessSite == site)
                                         .AsQueryable();
 
@@ -151,7 +151,7 @@ namespace ItServiceV1.Service.General
             ResultModel<List<RoleViewModel>> _result = new ResultModel<List<RoleViewModel>>();
             try
             {
-                IQueryable<RalrarexCoreV2.Model.General.GeneralAccessModel> _query = _accessLayer.Get()
+                IQueryable<BssCoreV2.Model.General.GeneralAccessModel> _query = _accessLayer.Get()
                                                             .Where(x => x.Nik == nik && x.AppName == app)
                                                             .AsQueryable();
 

@@ -1,8 +1,6 @@
-using RalrarexCoreV2.Exceptions;
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Helper;
-using RalrarexCoreV2.Localization;
-using RalrarexCoreV2.Table;
+using BssCoreV2.Extension;
+using BssCoreV2.Helper;
+using BssCoreV2.Localization;
 using ItLibraryV1.Layer.SmartForm;
 using ItLibraryV1.Model.SmartForm;
 using ItServiceV1.ViewModel.SmartForm;

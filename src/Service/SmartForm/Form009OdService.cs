@@ -1,5 +1,5 @@
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Extension;
+using BssCoreV2.Localization;
 using ItLibraryV1.Layer;
 using ItLibraryV1.Model;
 using ItLibraryV1.Model.SmartForm;
@@ -8,8 +8,7 @@ using HrLibraryV1.Layer;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RalrarexCoreV2.Helper;
-using HrLibraryV1.ViewModel;
+using BssCoreV2.Helper;
 using ItLibraryV1.Layer.SmartForm;
 
 namespace ItServiceV1.Service.SmartForm

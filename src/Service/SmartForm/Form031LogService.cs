@@ -1,7 +1,7 @@
-using RalrarexCoreV2.Constant;
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Helper;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Constant;
+using BssCoreV2.Extension;
+using BssCoreV2.Helper;
+using BssCoreV2.Localization;
 using HrLibraryV1.Model.Erp;
 using ItLibraryV1.Layer.SmartForm;
 using ItLibraryV1.Model.SmartForm;

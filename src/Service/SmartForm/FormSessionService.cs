@@ -1,16 +1,10 @@
 using BssCoreV2.Extension;
 using BssCoreV2.Localization;
-using BssCoreV2.Logging;
-using HrLibraryV1.Service;
 using ItLibraryV1;
-using ItLibraryV1.Layer.Sap;
 using ItLibraryV1.Layer.SmartForm;
 using ItLibraryV1.Model;
 using ItLibraryV1.Model.SmartForm;
-using ItLibraryV1.Service.SmartForm;
-using ItServiceV1.Service.Sap;
 using ItServiceV1.ViewModel;
-using ItServiceV1.ViewModel.Sap;
 using ItServiceV1.ViewModel.SmartForm;
 using System;
 using System.Linq;

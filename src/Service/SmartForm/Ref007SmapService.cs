@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using BssCoreV2.Extension;
 using BssCoreV2.Localization;
-using BssCoreV2.Logging;
 
 namespace ItServiceV1.Service.SmartForm
 {

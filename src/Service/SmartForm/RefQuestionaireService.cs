@@ -1,6 +1,5 @@
 using BssCoreV2.Extension;
 using BssCoreV2.Localization;
-using BssCoreV2.Logging;
 using ItLibraryV1.Layer.SmartForm;
 using ItLibraryV1.Model.SmartForm;
 using ItServiceV1.ViewModel.SmartForm;

@@ -1,5 +1,5 @@
-using RalrarexCoreV2.Extension;
-using RalrarexCoreV2.Localization;
+using BssCoreV2.Extension;
+using BssCoreV2.Localization;
 using ItLibraryV1.Layer.SmartForm;
 using ItServiceV1.ViewModel.SmartForm;
 using System;

@@ -1,4 +1,4 @@
-using RalrarexCoreV2.Extension;
+using BssCoreV2.Extension;
 using System;
 
 namespace ItServiceV1.ViewModel.Ams
