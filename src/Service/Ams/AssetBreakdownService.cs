@@ -140,7 +140,7 @@ namespace ItServiceV1.Service.Ams
                         }
                         if(item.is_hr_valid != null)
                         {
-                            item.hr_valid_flag = item.is_hr_valid == true ? "DITERIMA OLEH IT" : "DITOLAK OLEH IT";
+                            item.hr_valid_flag = item.is_hr_valid == true ? "DITERIMA OLEH HR" : "DITOLAK OLEH HR";
                         }
                         else
                         {
@@ -149,7 +149,7 @@ namespace ItServiceV1.Service.Ams
                     }
                     result.Value = resultQuery;
                     result.StatusCode = (int)HttpStatusCode.OK;
-                    result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, "Data kosong");
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }
             }
             catch (Exception e)

@@ -127,7 +127,7 @@ namespace ItServiceV1.Service.Ams
                     item.req_acc_desc = BssCoreV2.Constant.ITConstant.AccessItCode.DcItAccess[item.req_acc];
                     var _qryAssetLayer = _assetLayer.Get().AsQueryable();
                     if (item.prev_asset != null || item.prev_asset == "")
-                        item.prev_asset_spec = _qryAssetLayer.Where(j => j.AssetCode == item.asset_number).Select(x => x.AssetSpecification).FirstOrDefault();
+                        item.prev_asset_spec = _qryAssetLayer.Where(j => j.AssetCode == item.prev_asset).Select(x => x.AssetSpecification).FirstOrDefault();
                     if (item.asset_number != null || item.asset_number == "")
                     {
                         string _qAsset = _qryAssetLayer.Where(j => j.AssetCode == item.asset_number).Select(x => x.AssetStatus).FirstOrDefault();
@@ -215,7 +215,7 @@ namespace ItServiceV1.Service.Ams
                     if (_data_detail.approval_pm == true) { item.pm_flag = "PENGAJUAN DI APPROVE PM"; } else if (_data_detail.approval_pm == false) { item.pm_flag = "PENGAJUAN DI REJECT PM"; } else { item.pm_flag = "PENGAJUAN OUTSTANDING APPROVAL PM"; }
                     if (_data_detail.approval_cc == true) { item.cost_flag = "PENGAJUAN DI APPROVE COST CONTROL"; } else if (_data_detail.approval_cc == false) { item.cost_flag = "PENGAJUAN DI REJECT COST CONTROL"; } else { item.cost_flag = "PENGAJUAN OUTSTANDING APPROVAL COST CONTROL"; }
                     if (_data_detail.approval_it_dev == true) { item.it_dev_flag = "PENGAJUAN DI APPROVE IT DEV"; } else if (_data_detail.approval_it_dev == false) { item.it_dev_flag = "PENGAJUAN DI REJECT IT DEV"; } else { item.it_dev_flag = "PENGAJUAN OUTSTANDING APPROVAL IT DEV"; }
-                    if (_data_detail.approval_it_ops == true) { item.it_ops_flag = "PENGAJUAN DI APPROVE IT OPS"; } else if (_data_detail.approval_it_ops == false) { item.it_ops_flag = "PENGAJUAN DI REJECT IT OPS"; } else { item.it_ops_flag = "PENGAJUAN OUTSTANDING APPROVAL IT DEV"; }
+                    if (_data_detail.approval_it_ops == true) { item.it_ops_flag = "PENGAJUAN DI APPROVE IT OPS"; } else if (_data_detail.approval_it_ops == false) { item.it_ops_flag = "PENGAJUAN DI REJECT IT OPS"; } else { item.it_ops_flag = "PENGAJUAN OUTSTANDING APPROVAL IT OPS"; }
                     if (_data_detail.approval_thinktank == true) { item.thinktank_flag = "PENGAJUAN DI APPROVE THINTANK"; } else if (_data_detail.approval_thinktank == false) { item.thinktank_flag = "PENGAJUAN DI REJECT THINTANK"; } else { item.thinktank_flag = "PENGAJUAN OUTSTANDING APPROVAL THINTANK"; }
                     if (_data_detail.approval_director == true) { item.director_flag = "PENGAJUAN DI APPROVE DIREKTUR"; } else if (_data_detail.approval_director == false) { item.director_flag = "PENGAJUAN DI REJECT DIREKTUR"; } else { item.director_flag = "PENGAJUAN OUTSTANDING APPROVAL DIREKTUR"; }
 
@@ -468,7 +468,7 @@ namespace ItServiceV1.Service.Ams
                     if (_data_detail.approval_pm == true) { item.pm_flag = "PENGAJUAN DI APPROVE PM"; } else if (_data_detail.approval_pm == false) { item.pm_flag = "PENGAJUAN DI REJECT PM"; } else { item.pm_flag = "PENGAJUAN OUTSTANDING APPROVAL PM"; }
                     if (_data_detail.approval_cc == true) { item.cost_flag = "PENGAJUAN DI APPROVE COST CONTROL"; } else if (_data_detail.approval_cc == false) { item.cost_flag = "PENGAJUAN DI REJECT COST CONTROL"; } else { item.cost_flag = "PENGAJUAN OUTSTANDING APPROVAL COST CONTROL"; }
                     if (_data_detail.approval_it_dev == true) { item.it_dev_flag = "PENGAJUAN DI APPROVE IT DEV"; } else if (_data_detail.approval_it_dev == false) { item.it_dev_flag = "PENGAJUAN DI REJECT IT DEV"; } else { item.it_dev_flag = "PENGAJUAN OUTSTANDING APPROVAL IT DEV"; }
-                    if (_data_detail.approval_it_ops == true) { item.it_ops_flag = "PENGAJUAN DI APPROVE IT OPS"; } else if (_data_detail.approval_it_ops == false) { item.it_ops_flag = "PENGAJUAN DI REJECT IT OPS"; } else { item.it_ops_flag = "PENGAJUAN OUTSTANDING APPROVAL IT DEV"; }
+                    if (_data_detail.approval_it_ops == true) { item.it_ops_flag = "PENGAJUAN DI APPROVE IT OPS"; } else if (_data_detail.approval_it_ops == false) { item.it_ops_flag = "PENGAJUAN DI REJECT IT OPS"; } else { item.it_ops_flag = "PENGAJUAN OUTSTANDING APPROVAL IT OPS"; }
                     if (_data_detail.approval_thinktank == true) { item.thinktank_flag = "PENGAJUAN DI APPROVE THINTANK"; } else if (_data_detail.approval_thinktank == false) { item.thinktank_flag = "PENGAJUAN DI REJECT THINTANK"; } else { item.thinktank_flag = "PENGAJUAN OUTSTANDING APPROVAL THINTANK"; }
                     if (_data_detail.approval_director == true) { item.director_flag = "PENGAJUAN DI APPROVE DIREKTUR"; } else if (_data_detail.approval_director == false) { item.director_flag = "PENGAJUAN DI REJECT DIREKTUR"; } else { item.director_flag = "PENGAJUAN OUTSTANDING APPROVAL DIREKTUR"; }
 
@@ -671,6 +671,7 @@ namespace ItServiceV1.Service.Ams
 
                             AssetViewModel asset = new AssetViewModel { asset_received = DateTime.Now, asset_site = model.req_site, type_code = model.type_code };
                             _asset.AssetCode = _asetSvc.GenerateNoAset(asset);
+                            _asset.AssetReceivedDate = asset.asset_received;
                             _queryRequest.AssetCode = _asset.AssetCode;
                             _assetLayer.Insert(_asset);
                         }
@@ -690,7 +691,7 @@ namespace ItServiceV1.Service.Ams
                         _handout.AssetHandoutDate = DateTime.Now;
                         _handout.AssetHandoutSite = model.req_site;
                         _handout.RequestNumber = model.req_number;
-                        _handout.AssetCode = model.asset_number;
+                        _handout.AssetCode = _queryRequest.AssetCode;
                         _handout.IsItProcessed = true;
                         _handout.ItProcessedBy = model.it_processed_by;
                         _handout.UserAcceptedBy = model.req_nik;
