@@ -248,9 +248,9 @@ namespace ItServiceV1.Service.SmartForm
                         DeviationLocation = model.deviation_loc,
                         DeviationRelation = model.deviation_relation,
 
-                        IdeaDesc = model.deviation_desc,
-                        ProcessDesc = model.deviation_desc,
-                        BenefitDesc = model.deviation_desc,
+                        IdeaDesc = model.idea_desc,
+                        ProcessDesc = model.process_desc,
+                        BenefitDesc = model.benefit_desc,
 
                         CreatedBy = model.created_by,
                         CreatedDate = DateTime.Now

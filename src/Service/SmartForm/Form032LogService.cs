@@ -139,7 +139,7 @@ namespace ItServiceV1.Service.SmartForm
 
                             if (item.is_section_valid_week_2 == true) item.is_section_valid_week_2_flag = "APPROVE KASI/KABAG";
                             else if (item.is_section_valid_week_2 == false) item.is_section_valid_week_2_flag = "REJECT KASI/KABAG";
-                            else item.is_section_valid_week_2_flag = "OUTSTANDINGw KASI/KABAG";
+                            else item.is_section_valid_week_2_flag = "OUTSTANDING KASI/KABAG";
 
                             if (item.is_fogc_valid_week_3 == true) item.is_fogc_valid_week_3_flag = "APPROVE FOGC";
                             else if (item.is_fogc_valid_week_3 == false) item.is_fogc_valid_week_3_flag = "REJECT FOGC";
@@ -147,7 +147,7 @@ namespace ItServiceV1.Service.SmartForm
 
                             if (item.is_section_valid_week_3 == true) item.is_section_valid_week_3_flag = "APPROVE KASI/KABAG";
                             else if (item.is_section_valid_week_3 == false) item.is_section_valid_week_3_flag = "REJECT KASI/KABAG";
-                            else item.is_section_valid_week_3_flag = "OUTSTANDINGw KASI/KABAG";
+                            else item.is_section_valid_week_3_flag = "OUTSTANDING KASI/KABAG";
 
                             if (item.is_fogc_valid_week_4 == true) item.is_fogc_valid_week_4_flag = "APPROVE FOGC";
                             else if (item.is_fogc_valid_week_4 == false) item.is_fogc_valid_week_4_flag = "REJECT FOGC";
@@ -155,7 +155,7 @@ namespace ItServiceV1.Service.SmartForm
 
                             if (item.is_section_valid_week_4 == true) item.is_section_valid_week_4_flag = "APPROVE KASI/KABAG";
                             else if (item.is_section_valid_week_4 == false) item.is_section_valid_week_4_flag = "REJECT KASI/KABAG";
-                            else item.is_section_valid_week_4_flag = "OUTSTANDINGw KASI/KABAG";
+                            else item.is_section_valid_week_4_flag = "OUTSTANDING KASI/KABAG";
 
                             if (item.is_fogc_valid_week_5 == true) item.is_fogc_valid_week_5_flag = "APPROVE FOGC";
                             else if (item.is_fogc_valid_week_5 == false) item.is_fogc_valid_week_5_flag = "REJECT FOGC";
@@ -163,7 +163,7 @@ namespace ItServiceV1.Service.SmartForm
 
                             if (item.is_section_valid_week_5 == true) item.is_section_valid_week_5_flag = "APPROVE KASI/KABAG";
                             else if (item.is_section_valid_week_5 == false) item.is_section_valid_week_5_flag = "REJECT KASI/KABAG";
-                            else item.is_section_valid_week_5_flag = "OUTSTANDINGw KASI/KABAG";
+                            else item.is_section_valid_week_5_flag = "OUTSTANDING KASI/KABAG";
 
                         }
                     
