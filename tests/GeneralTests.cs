@@ -23,6 +23,11 @@ namespace ItServiceV1.Tests
             Assert.Equal("Budi Santoso", result.Value.name);
             Assert.Equal("Jabatan SPV", result.Value.jab);
             Assert.Equal("JKT", result.Value.site);
+
+            User("2002", "tanpa");
+            var noEmployee = new AuthenticationService().Login(Credentials("2002", "tanpa"));
+            Assert.Equal(200, noEmployee.StatusCode);
+            Assert.Null(noEmployee.Value.name);
         }
 
         [Fact]
@@ -83,6 +88,9 @@ namespace ItServiceV1.Tests
             Assert.Equal("1002", service.Get("JKT", "TBN", null, "Ams").Value.Single().nik);
             Assert.Equal("1002", service.Get("TBN", "JKT", null, "Ams").Value.Single().nik);
             Assert.Equal(404, service.Get("SBY", "", null, "Ams").StatusCode);
+
+            Grant("2002", "SIS", "TBN");
+            Assert.Equal("", service.Get("TBN", "", null, "Ams").Value.Single(x => x.nik == "2002").nama);
         }
 
         [Fact]

@@ -37,8 +37,8 @@ namespace ItServiceV1.Service.General
             try
             {
                 var _data = _accessLayer.Get().Where(x => x.AppName == app).AsQueryable();
-                var _empQuery = _empLayer.Get().Where(x => (x.KodeJB != null || x.KodeJB != "")).AsQueryable();
-                var _jabatanQuery = _jabatanLayer.Get().Where(x => (x.KodeJB != null || x.KodeJB != "")).AsQueryable();
+                var _empQuery = _empLayer.Get().Where(x => (x.KodeJB != null && x.KodeJB != "")).AsQueryable();
+                var _jabatanQuery = _jabatanLayer.Get().Where(x => (x.KodeJB != null && x.KodeJB != "")).AsQueryable();
 
                 if (siteSess != "JKT")
                 {
@@ -69,9 +69,9 @@ namespace ItServiceV1.Service.General
                     foreach (var item in _access)
                     {
                         var _dataEmp = _empQuery.Where(x => x.NIK == item.nik).FirstOrDefault();
-                        var _dataJabatan = _jabatanQuery.Where(j => j.KodeJB == _dataEmp.KodeJB).FirstOrDefault();
-                        item.nama = _dataEmp.Nama == null ? "" : _dataEmp.Nama;
-                        item.kode_jb = _dataEmp.KodeJB == null ? "" : _dataEmp.KodeJB;
+                        var _dataJabatan = _dataEmp == null ? null : _jabatanQuery.Where(j => j.KodeJB == _dataEmp.KodeJB).FirstOrDefault();
+                        item.nama = _dataEmp?.Nama == null ? "" : _dataEmp.Nama;
+                        item.kode_jb = _dataEmp?.KodeJB == null ? "" : _dataEmp.KodeJB;
                         item.jabatan = _dataJabatan == null || _dataJabatan.Nama == "" ? "" : _dataJabatan.Nama;
 
                         item.acc_name = ITConstant.AccessItCode.DcItAccess[item.acc_code];
@@ -218,6 +218,11 @@ namespace ItServiceV1.Service.General
                     _result.StatusCode = 302;
                     _result.StatusMessage = String.Format(AppMessage.CORE_GET_PARAMETER_FAIL, model.nik, "Nik ini belum terdaftar");
                 }
+                else if (_emp?.TglLahir == null)
+                {
+                    _result.StatusCode = 404;
+                    _result.StatusMessage = String.Format(AppMessage.CORE_GET_PARAMETER_FAIL, model.nik, "Tanggal lahir belum terdaftar");
+                }
                 else
                 {
                     GeneralUserModel _update = _checkNik;
@@ -280,13 +285,21 @@ namespace ItServiceV1.Service.General
             try
             {
                 GeneralAccessModel _invalidate = _accessLayer.Get().Where(x => x.IdAcc == model.id).FirstOrDefault();
-                GeneralAccessModel data = _invalidate;
-                data.IsActive = false;
-                _accessLayer.Update(data);
-                _accessLayer.SaveChanges();
+                if (_invalidate == null)
+                {
+                    _result.StatusCode = 404;
+                    _result.StatusMessage = String.Format(AppMessage.CORE_DELETE_FAIL, "Data tidak ditemukan", model.id);
+                }
+                else
+                {
+                    GeneralAccessModel data = _invalidate;
+                    data.IsActive = false;
+                    _accessLayer.Update(data);
+                    _accessLayer.SaveChanges();
 
-                _result.StatusCode = 200;
-                _result.StatusMessage = String.Format(AppMessage.CORE_DELETE_SUCCESS);
+                    _result.StatusCode = 200;
+                    _result.StatusMessage = String.Format(AppMessage.CORE_DELETE_SUCCESS);
+                }
             }
             catch (Exception ex)
             {

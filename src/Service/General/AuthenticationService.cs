@@ -80,11 +80,11 @@ namespace ItServiceV1.Service.General
                             var _returnView = new LoginViewModel
                             {
                                 username = model.username,
-                                name = _queryEmp.Nama,
-                                jab = _queryJab.Where(x => x.KodeJB == _queryEmp.KodeJB)
+                                name = _queryEmp?.Nama,
+                                jab = _queryEmp == null ? null : _queryJab.Where(x => x.KodeJB == _queryEmp.KodeJB)
                                               .Select(x => x.Nama).FirstOrDefault(),
-                                dept = _queryEmp.KodeDP,
-                                site = _queryEmp.KodeST
+                                dept = _queryEmp?.KodeDP,
+                                site = _queryEmp?.KodeST
                             };
 
                             _result.Value = _returnView;
