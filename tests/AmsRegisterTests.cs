@@ -43,6 +43,11 @@ namespace ItServiceV1.Tests
             Assert.Equal(200, service.Delete(changed).StatusCode);
             Assert.Equal(500, service.Get("JKT", "", null, null).StatusCode);
             Assert.Equal(500, service.GetByUsedBy("2001").StatusCode);
+
+            var departed = Asset("58-BSS-0126");
+            departed.used_by = "9999";
+            service.Insert(departed);
+            Assert.Null(service.Get("JKT", "", null, "58-BSS-0126").Value.Single().used_name);
         }
 
         [Fact]
@@ -73,13 +78,17 @@ namespace ItServiceV1.Tests
         }
 
         [Fact]
-        public void GenerateNoAset_ContinuesFromTheNewestReceivedAsset()
+        public void GenerateNoAset_ContinuesFromTheHighestCounter()
         {
             var service = new AssetService();
+            var july = new AssetViewModel { asset_received = new DateTime(2026, 7, 9) };
+            Assert.Equal("1-BSS-0726", service.GenerateNoAset(july));
+
             service.Insert(Asset("57-BSS-0326", received: new DateTime(2026, 3, 1)));
+            service.Insert(Asset("58-BSS-0126", received: new DateTime(2026, 1, 1)));
             service.Insert(Asset("12-BSS-0126", received: new DateTime(2026, 1, 1)));
 
-            Assert.Equal("58-BSS-0726", service.GenerateNoAset(new AssetViewModel { asset_received = new DateTime(2026, 7, 9) }));
+            Assert.Equal("59-BSS-0726", service.GenerateNoAset(july));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HrLibraryV1.Layer;
+using HrLibraryV1.Model.Erp;
 using ItServiceV1.Service.Ams;
 using ItServiceV1.ViewModel.Ams;
 using Xunit;
@@ -194,7 +196,10 @@ namespace ItServiceV1.Tests
             Assert.Equal("Andi", handout.it_process_name);
             Assert.Equal("Rina", handout.user_accept_name);
 
-            ItWithNewAsset(Submit("2002", "TBN"));
+            var second = Submit("2002", "TBN");
+            Process(second, "KSS", (m, d) => { d.approval_dept = true; d.dept_by = "2009"; });
+            Assert.Equal("PENGAJUAN DI APPROVE KABAG/KASI", Read(second).dept_flag);
+            ItWithNewAsset(second);
             Assert.Equal(200, new AssetService().Get("JKT", "TBN", null, "59-BSS-" + Today.ToString("MMyy")).StatusCode);
         }
 
@@ -210,6 +215,9 @@ namespace ItServiceV1.Tests
             Assert.Equal("57-BSS-0126", handout.asset_code);
             Assert.Equal("ASSET STOCK", handout.asset_recommendation_desc);
             Assert.Single(new AssetService().Get("JKT", "TBN", null, null).Value);
+
+            new AssetService().Delete(new AssetViewModel { asset_num = "57-BSS-0126" });
+            Assert.Null(new RequestService().Get("TBN", "SIS", "3001", null).Value.Single().asset_condition);
         }
 
         [Fact]
@@ -220,7 +228,7 @@ namespace ItServiceV1.Tests
             Assert.Equal(200, new RequestService().Delete(new RequestViewModel { req_id = id }, null).StatusCode);
 
             Assert.Empty(Seen("TBN", "SIS", "3001"));
-            Assert.Equal(0, new RequestService().Delete(new RequestViewModel { req_id = id }, null).StatusCode);
+            Assert.Equal(404, new RequestService().Delete(new RequestViewModel { req_id = id }, null).StatusCode);
         }
 
         [Fact]
@@ -238,8 +246,14 @@ namespace ItServiceV1.Tests
 
             Assert.Equal(200, service.Update(new AssetHandoutViewModel { handout_number = number, is_it_process = true, it_process_by = "3001", is_it_sign = true }).StatusCode);
             Assert.Equal(200, service.Update(new AssetHandoutViewModel { handout_number = number, is_user_accept = true, user_accept_by = "2001", is_user_sign = true }).StatusCode);
+            new EmployeeLayer().Insert(new MasterEmp { NIK = "2009", Nama = "Tono", KodeJB = "MGG", KodeDP = "OPS" });
+            new EmployeeLayer().SaveChanges();
+            var other = new AssetHandoutViewModel { handout_number = "H-2009", handout_site = "TBN", req_number = "FPA0001", asset_code = "57-BSS-0126" };
+            service.Insert(other);
+            service.Update(new AssetHandoutViewModel { handout_number = "H-2009", is_user_accept = true, user_accept_by = "2009" });
+            Assert.Null(service.Get("TBN", "", "").Value.Single(x => x.handout_number == "H-2009").user_accept_lvl);
 
-            var handout = service.Get("TBN", "", "").Value.Single();
+            var handout = service.Get("TBN", "", "").Value.Single(x => x.handout_number == number);
             Assert.True(handout.is_it_process);
             Assert.Equal("Andi", handout.it_process_name);
             Assert.True(handout.is_user_accept);

@@ -151,6 +151,11 @@ namespace ItServiceV1.Service.Ams
                     result.StatusCode = (int)HttpStatusCode.OK;
                     result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }
+                else
+                {
+                    result.StatusCode = (int)HttpStatusCode.NotFound;
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, "Data kosong");
+                }
             }
             catch (Exception e)
             {

@@ -173,9 +173,9 @@ namespace ItServiceV1.Service.Ams
                         {
                             var _requestModel = queryReq.Where(x => x.RequestNumber == item.req_number).FirstOrDefault();
 
-                            item.req_date = _requestModel.RequestDate;
-                            item.req_dept = _requestModel.RequestDept;
-                            item.asset_recommendation = _requestModel.AssetRecommendation;
+                            item.req_date = _requestModel?.RequestDate;
+                            item.req_dept = _requestModel?.RequestDept;
+                            item.asset_recommendation = _requestModel?.AssetRecommendation;
                             item.asset_recommendation_desc = item.asset_recommendation == 1 ? "NEW" : "ASSET STOCK";
                         }
 
@@ -183,20 +183,20 @@ namespace ItServiceV1.Service.Ams
                         if (item.asset_code != null)
                         {
                             var _dataAset = queryAsset.Where(x => x.AssetCode == item.asset_code).FirstOrDefault();
-                            var _assetType = queryAssetType.Where(x => x.AssetTypeCode == _dataAset.AssetTypeCode).FirstOrDefault();
+                            var _assetType = _dataAset == null ? null : queryAssetType.Where(x => x.AssetTypeCode == _dataAset.AssetTypeCode).FirstOrDefault();
 
-                            item.asset_name = _dataAset.AssetName;
-                            item.asset_spec = _dataAset.AssetSpecification;
-                            item.type_name = _assetType.AssetTypeName;
+                            item.asset_name = _dataAset?.AssetName;
+                            item.asset_spec = _dataAset?.AssetSpecification;
+                            item.type_name = _assetType?.AssetTypeName;
                         }
 
                         // Get IT Employee Info
                         if (item.it_process_by != null)
                         {
                             var _empIt = queryEmp.Where(x => x.NIK == item.it_process_by).FirstOrDefault();
-                            var _jabIt = queryJab.Where(x => x.KodeJB == _empIt.KodeJB).FirstOrDefault();
+                            var _jabIt = _empIt == null ? null : queryJab.Where(x => x.KodeJB == _empIt.KodeJB).FirstOrDefault();
 
-                            item.it_process_name = _empIt.Nama;
+                            item.it_process_name = _empIt?.Nama;
                             item.it_process_lvl = _jabIt?.Nama;
                         }
 
@@ -204,11 +204,11 @@ namespace ItServiceV1.Service.Ams
                         if (item.user_accept_by != null)
                         {
                             var _empUser = queryEmp.Where(x => x.NIK == item.user_accept_by).FirstOrDefault();
-                            var _jabUser = queryJab.Where(x => x.KodeJB == _empUser.KodeJB).FirstOrDefault();
+                            var _jabUser = _empUser == null ? null : queryJab.Where(x => x.KodeJB == _empUser.KodeJB).FirstOrDefault();
 
-                            item.user_accept_name = _empUser.Nama;
-                            item.user_accept_lvl = _jabUser.Nama;
-                            item.req_dept = _empUser.KodeDP;
+                            item.user_accept_name = _empUser?.Nama;
+                            item.user_accept_lvl = _jabUser?.Nama;
+                            item.req_dept = _empUser == null ? item.req_dept : _empUser.KodeDP;
                         }
                     }
 

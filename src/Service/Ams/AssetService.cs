@@ -118,14 +118,14 @@ namespace ItServiceV1.Service.Ams
                 {
                     if (item.used_by != null && item.used_by != "")
                     {
-                        // Assumes every non-empty holder NIK exists in the employee data and has a
-                        // matching position; otherwise the whole call falls into the error branch.
+                        // A holder NIK missing from the employee data, or without a matching
+                        // position, leaves those holder fields empty.
                         var _dataUser = _empLayer.Get().Where(j => j.NIK == item.used_by).FirstOrDefault();
-                        var _jabatan = _jabatanLayer.Get().Where(y => y.KodeJB == _dataUser.KodeJB).FirstOrDefault();
-                        item.used_name = _dataUser.Nama;
-                        item.used_level_desc = _jabatan.Nama;
-                        item.used_dept = _dataUser.KodeDP;
-                        item.used_site = _dataUser.KodeST;
+                        var _jabatan = _dataUser == null ? null : _jabatanLayer.Get().Where(y => y.KodeJB == _dataUser.KodeJB).FirstOrDefault();
+                        item.used_name = _dataUser?.Nama;
+                        item.used_level_desc = _jabatan?.Nama;
+                        item.used_dept = _dataUser?.KodeDP;
+                        item.used_site = _dataUser?.KodeST;
                     }
 
                     // asset_condition is tri-state: true reads BAIK, false reads RUSAK, and an
@@ -432,20 +432,19 @@ namespace ItServiceV1.Service.Ams
             // table rather than being zero-padded here.
             var _month2 = AppConstant.MonthCode.DcMonthNumber[model.asset_received.Value.Month.ToString()];
 
-            // Orders every asset by received date, newest first, regardless of site or the month
-            // passed in; the number continues from that asset's code.
-            var _getLast = _assetLayer.Get().AsQueryable().OrderByDescending(j => j.AssetReceivedDate); //get last data
+            // Reads the running counter of every asset code, regardless of site, receipt date or
+            // the month passed in. A code is expected to look like "<number>-BSS-<month><yy>"; only
+            // the part before the first dash is the counter, and a code without one counts as 0.
+            var _getLast = _assetLayer.Get().Select(j => j.AssetCode).AsEnumerable()
+                .Select(j => int.TryParse(j.Split('-')[0], out int _num) ? _num : 0);
 
-            var _getAssetNum = _getLast.Take(1).FirstOrDefault();
+            // The highest counter, or 0 while there is no asset yet.
+            var _getAssetNum = _getLast.DefaultIfEmpty(0).Max();
 
-            // The previous code is expected to look like "<number>-BSS-<month><yy>"; only the part
-            // before the first dash is used as the running counter.
-            string[] _dtNum = _getAssetNum.AssetCode.Split('-');
-
-            // Example: if the newest code is "57-BSS-..." and the receipt date is in 2024, the
+            // Example: if the highest code is "57-BSS-..." and the receipt date is in 2024, the
             // result is "58-BSS-" followed by the mapped month code and "24". The counter does not
             // restart per month or year.
-            _result = (Convert.ToInt32(_dtNum[0]) + 1).ToString() + "-BSS-" + _month2 + _year2;
+            _result = (_getAssetNum + 1).ToString() + "-BSS-" + _month2 + _year2;
 
             return _result;
         }

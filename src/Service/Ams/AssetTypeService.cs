@@ -67,11 +67,9 @@ namespace ItServiceV1.Service.Ams
             }
             catch (Exception e)
             {
-                // The extracted message is not used below; the status message always gives the
-                // fixed empty-data text, so a 500 here reads the same as the 404 above.
                 string message = e.InnerException == null ? e.Message.ToString() : e.InnerException.Message.ToString();
                 result.StatusCode = (int)System.Net.HttpStatusCode.InternalServerError;
-                result.StatusMessage = string.Format(AppMessage.CORE_GET_FAIL, "Data masih kosong", "*");
+                result.StatusMessage = string.Format(AppMessage.CORE_GET_FAIL, message, "*");
             }
 
             return result;
@@ -89,9 +87,8 @@ namespace ItServiceV1.Service.Ams
 
             try
             {
-                // Only null is rejected for the code, while the name also rejects an empty string,
-                // so an empty code passes this check and goes on to the duplicate lookup.
-                if (model.type_code is null)
+                // The code and the name each reject null and an empty string.
+                if (model.type_code == "" || model.type_code is null)
                 {
                     result.StatusCode = (int)System.Net.HttpStatusCode.BadRequest;
                     result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Nomor tipe");
@@ -176,11 +173,19 @@ namespace ItServiceV1.Service.Ams
                     result.StatusCode = (int)System.Net.HttpStatusCode.NotFound;
                     result.StatusMessage = string.Format(AppMessage.CORE_UPDATE_FAIL, "Data tidak ditemukan.");
                 }
+                else if (model.type_name == "" || model.type_name is null)
+                {
+                    result.StatusCode = (int)System.Net.HttpStatusCode.BadRequest;
+                    result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Nama tipe");
+                }
+                else if (_typeLayer.Get().Any(j => j.AssetTypeName == model.type_name && j.AssetTypeCode != model.type_code))
+                {
+                    result.StatusCode = (int)System.Net.HttpStatusCode.Found;
+                    result.StatusMessage = string.Format(AppMessage.CORE_INPUT_EXISTING, model.type_name);
+                }
                 else
                 {
-                    // Only the name changes; the code is the lookup key and stays as stored. The
-                    // new name is not checked for null, empty or for clashing with another type's
-                    // name, unlike Insert.
+                    // Only the name changes; the code is the lookup key and stays as stored.
                     existingType.AssetTypeName = model.type_name;
                     _typeLayer.Update(existingType);
                     _typeLayer.SaveChanges();

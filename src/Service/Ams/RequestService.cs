@@ -131,7 +131,7 @@ namespace ItServiceV1.Service.Ams
                     if (item.asset_number != null || item.asset_number == "")
                     {
                         string _qAsset = _qryAssetLayer.Where(j => j.AssetCode == item.asset_number).Select(x => x.AssetStatus).FirstOrDefault();
-                        item.asset_condition = BssCoreV2.Constant.ITConstant.AssetStatusCode.DcItStatus[_qAsset];
+                        item.asset_condition = _qAsset == null ? null : BssCoreV2.Constant.ITConstant.AssetStatusCode.DcItStatus[_qAsset];
                     }
                     // Get data pendukung pengajuan
                     RequestDetailModel _queryDetail = _requestLayer.GetDetail().Where(x => x.RequestId == item.req_id).FirstOrDefault();
@@ -388,9 +388,9 @@ namespace ItServiceV1.Service.Ams
                     item.req_name = _queryEmployee.Where(y => y.NIK == item.req_nik).Select(j => j.Nama).FirstOrDefault();
                     item.req_lvl_desc = _masterJabatan.Where(j => j.KodeJB == item.req_lvl).Select(i => i.Nama).FirstOrDefault();
                     var _datacreated = _queryEmployee.Where(y => y.NIK == item.created_by).FirstOrDefault();
-                    var _lvlCreated = _masterJabatan.Where(y => y.KodeJB == _datacreated.KodeJB).FirstOrDefault();
-                    item.created_name = _datacreated.Nama;
-                    item.created_level_desc = _lvlCreated.Nama;
+                    var _lvlCreated = _datacreated == null ? null : _masterJabatan.Where(y => y.KodeJB == _datacreated.KodeJB).FirstOrDefault();
+                    item.created_name = _datacreated?.Nama;
+                    item.created_level_desc = _lvlCreated?.Nama;
                     item.req_acc_desc = BssCoreV2.Constant.ITConstant.AccessItCode.DcItAccess[item.req_acc];
 
                     // Get data pendukung pengajuan
@@ -538,7 +538,12 @@ namespace ItServiceV1.Service.Ams
                     result.StatusCode = 404;
                     result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Kepemilikan");
                 }
-                else if (detail.jobdesc_file == "" || detail.jobdesc_path == null)
+                else if (_queryEmployee == null)
+                {
+                    result.StatusCode = 404;
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, model.req_nik, "Nik ini belum terdaftar");
+                }
+                else if (detail.jobdesc_file == "" || detail.jobdesc_file == null || detail.jobdesc_path == null)
                 {
                     result.StatusCode = 404;
                     result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "File Jobdesc");
@@ -729,7 +734,7 @@ namespace ItServiceV1.Service.Ams
                         _queryRequest.UpdatedBy = model.cc_processed_by;
                         _queryRequest.UpdatedDate = DateTime.Now;
                     }
-                    else if (new List<string>() { "KHO", "KST" }.Any(x => levelId.Contains(x)))
+                    else if (new List<string>() { "KHO", "KST", "KSO", "KSS" }.Any(x => levelId.Contains(x)))
                     {
                         _queryRequestDetail.ApprovalDept = detail.approval_dept;
                         _queryRequestDetail.ApprovalDeptBy = detail.dept_by;
@@ -812,6 +817,11 @@ namespace ItServiceV1.Service.Ams
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_UPDATE_SUCCESS);
                 }
+                else
+                {
+                    result.StatusCode = 404;
+                    result.StatusMessage = string.Format(AppMessage.CORE_UPDATE_FAIL, "Data tidak ditemukan");
+                }
             }
             catch (Exception ex)
             {
@@ -838,6 +848,11 @@ namespace ItServiceV1.Service.Ams
 
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_DELETE_SUCCESS);
+                }
+                else
+                {
+                    result.StatusCode = 404;
+                    result.StatusMessage = string.Format(AppMessage.CORE_DELETE_FAIL, "Data tidak ditemukan", model.req_number);
                 }
             }
             catch (Exception ex)
