@@ -50,6 +50,11 @@ namespace ItServiceV1.Tests
 
             Assert.Equal(200, service.Approve(new Form007SmapViewModel { id_smap_giving = form.id_smap_giving, is_approve = true, approve_by = "3001" }).StatusCode);
             Assert.Equal("PENGAJUAN DISETUJUI", service.Get().Value.Single().approve_flag);
+
+            var stranger = Gift();
+            stranger.nik_req = "9999";
+            service.Insert(stranger);
+            Assert.Null(service.Get().Value.Single(x => x.nik_req == "9999").name_req);
         }
 
         [Fact]
@@ -125,7 +130,7 @@ namespace ItServiceV1.Tests
 
             var form = service.GetById(listed.id_ss).Value;
             Assert.Equal(("Rambu rusak", "Pasang rambu baru", "Ganti tiang", "Lebih aman"), (form.deviation_desc, form.idea_desc, form.process_desc, form.benefit_desc));
-            Assert.Equal(500, service.GetById("nope").StatusCode);
+            Assert.Equal(404, service.GetById("nope").StatusCode);
         }
 
         [Fact]
@@ -208,6 +213,12 @@ namespace ItServiceV1.Tests
             Assert.Equal(200, service.Insert(week1, Answers(yes: 20)).StatusCode);
             var twoWeeks = service.GetSummary().Value.Single();
             Assert.Equal((2, 1m, 0.875m), (twoWeeks.week_2, twoWeeks.avg_score_week_2, twoWeeks.mtd));
+
+            var filledLate = new Form031LogMasterViewModel { checklist_by = "2001", checklist_date = new DateTime(2026, 5, 1), checklist_year = 2026, checklist_month = 4, checklist_week = 4 };
+            service.Insert(filledLate, Answers());
+            filledLate.checklist_week = 5;
+            Assert.Equal(200, service.Insert(filledLate, Answers()).StatusCode);
+            Assert.Equal(2, service.GetSummary().Value.Count);
         }
 
         [Fact]
@@ -252,6 +263,12 @@ namespace ItServiceV1.Tests
             var approved = service.GetSummary().Value.Single();
             Assert.Equal("APPROVE FOGC", approved.is_fogc_valid_week_3_flag);
             Assert.Equal(("OUTSTANDING KASI/KABAG", "OUTSTANDING KASI/KABAG"), (approved.is_section_valid_week_2_flag, approved.is_section_valid_week_3_flag));
+
+            var filledLate = new Form032LogMasterViewModel { checklist_by = "2001", checklist_date = new DateTime(2026, 5, 1), checklist_year = 2026, checklist_month = 4, checklist_week = 4 };
+            service.Insert(filledLate, Answers());
+            filledLate.checklist_week = 5;
+            Assert.Equal(200, service.Insert(filledLate, Answers()).StatusCode);
+            Assert.Equal(2, service.GetSummary().Value.Count);
         }
 
         [Fact]

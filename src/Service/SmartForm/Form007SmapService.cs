@@ -98,9 +98,9 @@ namespace ItServiceV1.Service.SmartForm
                         if (item.nik_req != null)
                         {
                             var _dataEmp = getEmp.Where(x => x.NIK == item.nik_req).FirstOrDefault();
-                            var _dataEmpDept = getDept.Where(x => x.KodeDP == _dataEmp.KodeDP).FirstOrDefault();
-                            item.name_req = _dataEmp.Nama;
-                            item.dept_req = _dataEmpDept.Nama;
+                            var _dataEmpDept = _dataEmp == null ? null : getDept.Where(x => x.KodeDP == _dataEmp.KodeDP).FirstOrDefault();
+                            item.name_req = _dataEmp?.Nama;
+                            item.dept_req = _dataEmpDept?.Nama;
                         }
                         item.giving_category_desc = _refLayer.Get().Where(j => j.GivingCategory == item.giving_category).Select(x => x.GivingCategoryDesc).FirstOrDefault();
                         item.sub_giving_category_desc = _subRefLayer.Get().Where(j => j.SubGivingCategory == item.sub_giving_category).Select(x => x.SubGivingCategoryDesc).FirstOrDefault();

@@ -114,6 +114,12 @@ namespace ItServiceV1.Service.SmartForm
             {
                 // Returns the first form whose IdSs equals Id, or null when none matches.
                 var _ss = _009Layer.Get().Where(x => x.IdSs == Id).FirstOrDefault();
+                if (_ss == null)
+                {
+                    result.StatusCode = 404;
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_FAIL, "Data tidak ditemukan");
+                    return result;
+                }
                 var emps = _empLayer.Get().AsQueryable();
                 var jabs = _jabLayer.Get().AsQueryable();
 

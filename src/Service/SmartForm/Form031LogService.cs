@@ -225,12 +225,10 @@ namespace ItServiceV1.Service.SmartForm
 
                 foreach (var item in data)
                 {
-                    // Every stored answer is expected to reference an existing questionnaire row.
-                    // A missing one makes question null, and the next line throws into the 500
-                    // path.
+                    // An answer whose questionnaire row is gone keeps no group or wording.
                     var question = questionaires.Where(x => x.IdQuestionaire == item.id_questionaire).FirstOrDefault();
-                    item.questionaire_group = question.QuestionaireGroup;
-                    item.questionaire_desc = question.Questionaire;
+                    item.questionaire_group = question?.QuestionaireGroup;
+                    item.questionaire_desc = question?.Questionaire;
                     // Only the value 1 is shown as "YA". Every other value, including 0, is shown
                     // as "TIDAK".
                     item.chcecklist_val_desc = item.chcecklist_val == 1? "YA": "TIDAK";
@@ -268,12 +266,12 @@ namespace ItServiceV1.Service.SmartForm
             ResultModel<Form031LogMasterViewModel> result = new ResultModel<Form031LogMasterViewModel>();
             try
             {
-                // The month is matched on ChecklistDate rather than ChecklistMonth, so a master
-                // row whose date month differs from its stored month will not be found. This
-                // lookup runs before checklist_date is validated.
+                // The month is matched on the stored ChecklistMonth, so a week filled in on a date
+                // in another month still finds its master. This lookup runs before
+                // checklist_date is validated.
                 var _query = _031logLayer.Get().Where(x => x.ChecklistBy == model.checklist_by 
                                                         && x.ChecklistYear == model.checklist_year
-                                                        && x.ChecklistDate.Value.Month == model.checklist_month).FirstOrDefault();
+                                                        && x.ChecklistMonth == model.checklist_month).FirstOrDefault();
                 // A missing checklist date is rejected before anything is written.
                 if (model.checklist_date == null)
                 {
@@ -392,8 +390,7 @@ namespace ItServiceV1.Service.SmartForm
                 if(_query != null)
                 {
                     // Each week has its own set of approval columns, so the week number selects
-                    // which set is written. A week other than 1 to 5 matches no branch and returns
-                    // the result without setting a status.
+                    // which set is written. A week other than 1 to 5 is rejected with 400.
                     if (model.checklist_week == 1)
                     {
                         // The FOGC decision takes precedence. If both is_fogc_valid and
@@ -559,6 +556,11 @@ namespace ItServiceV1.Service.SmartForm
                             result.StatusCode = 400;
                             result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Status Approval");
                         }
+                    }
+                    else
+                    {
+                        result.StatusCode = 400;
+                        result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Minggu");
                     }
                 }
                 else

@@ -224,8 +224,8 @@ namespace ItServiceV1.Service.SmartForm
                     // Each answer takes its group and wording from the questionnaire reference by
                     // IdQuestionaire.
                     var data = query_question.Where(x => x.IdQuestionaire == item.id_questionaire).FirstOrDefault();
-                    item.questionaire_group = data.QuestionaireGroup;
-                    item.questionaire_desc = data.Questionaire;
+                    item.questionaire_group = data?.QuestionaireGroup;
+                    item.questionaire_desc = data?.Questionaire;
                     // Only value 1 reads as "YA". Every other value, including 0, reads as
                     // "TIDAK".
                     item.chcecklist_val_desc = item.chcecklist_val == 1 ? "YA" : "TIDAK";
@@ -264,11 +264,9 @@ namespace ItServiceV1.Service.SmartForm
             
             try
             {
-                // The existing master is looked up by employee, year and the month of its
-                // ChecklistDate, not by the stored ChecklistMonth column. A master's date must
-                // fall in the month it represents, or a second master for the same month can be
-                // created.
-                var _query = _032logLayer.Get().Where(x => x.ChecklistBy == model.checklist_by && x.ChecklistYear == model.checklist_year && x.ChecklistDate.Value.Month == model.checklist_month).FirstOrDefault();
+                // The existing master is looked up by employee, year and the stored
+                // ChecklistMonth, so a week filled in on a date in another month still finds it.
+                var _query = _032logLayer.Get().Where(x => x.ChecklistBy == model.checklist_by && x.ChecklistYear == model.checklist_year && x.ChecklistMonth == model.checklist_month).FirstOrDefault();
                 // Validation order decides which message the caller sees: date first, then week,
                 // then completeness.
                 if (model.checklist_date == null)
@@ -584,6 +582,11 @@ namespace ItServiceV1.Service.SmartForm
                             result.StatusCode = 400;
                             result.StatusMessage = String.Format(AppMessage.CORE_EMPTY_INPUT, "Status Approval");
                         }
+                    }
+                    else
+                    {
+                        result.StatusCode = 400;
+                        result.StatusMessage = String.Format(AppMessage.CORE_EMPTY_INPUT, "Minggu");
                     }
 
                     
