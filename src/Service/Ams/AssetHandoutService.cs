@@ -103,7 +103,7 @@ namespace ItServiceV1.Service.Ams
         #endregion
         public ResultModel<List<AssetHandoutViewModel>> Get(string sessSite, string site, string dept)
         {
-            ResultModel<List<AssetHandoutViewModel>> gp = new ResultModel<List<AssetHandoutViewModel>>();
+            ResultModel<List<AssetHandoutViewModel>> result = new ResultModel<List<AssetHandoutViewModel>>();
 
             try
             {
@@ -127,7 +127,7 @@ namespace ItServiceV1.Service.Ams
                     queryReq = queryReq.Where(x => x.RequestSite == site);
                 }
 
-                var Get = query.Select(x => new AssetHandoutViewModel
+                var viewModel = query.Select(x => new AssetHandoutViewModel
                 {
                     id_handout = x.IdAssetHandout,
                     handout_number = x.AssetHandoutNumber,
@@ -162,9 +162,9 @@ namespace ItServiceV1.Service.Ams
 
                 });
 
-                if (Get.Count() > 0)
+                if (viewModel.Count() > 0)
                 {
-                    var data = Get.ToList();
+                    var data = viewModel.ToList();
 
                     foreach (var item in data)
                     {
@@ -212,14 +212,14 @@ namespace ItServiceV1.Service.Ams
                         }
                     }
 
-                    gp.Value = data;
-                    gp.StatusCode = 200;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_SUCCESS, site);
+                    result.Value = data;
+                    result.StatusCode = 200;
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_SUCCESS, site);
                 }
                 else
                 {
-                    gp.StatusCode = 404;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, "Data Kosong");
+                    result.StatusCode = 404;
+                    result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, "Data Kosong");
                 }
 
             }
@@ -227,16 +227,16 @@ namespace ItServiceV1.Service.Ams
             {
                 var message = ex.InnerException?.InnerException == null ? ex.Message.ToString() : ex.InnerException.InnerException.ToString();
 
-                gp.StatusCode = 500;
-                gp.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, message);
+                result.StatusCode = 500;
+                result.StatusMessage = string.Format(AppMessage.CORE_GET_PARAMETER_FAIL, site, message);
             }
 
-            return gp;
+            return result;
         }
 
         public ResultModel<AssetHandoutViewModel> Insert(AssetHandoutViewModel model)
         {
-            ResultModel<AssetHandoutViewModel> gp = new ResultModel<AssetHandoutViewModel>();
+            ResultModel<AssetHandoutViewModel> result = new ResultModel<AssetHandoutViewModel>();
 
             try
             {
@@ -244,18 +244,18 @@ namespace ItServiceV1.Service.Ams
 
                 if (model.req_number == null)
                 {
-                    gp.StatusCode = 500;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "No. Request");
+                    result.StatusCode = 500;
+                    result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "No. Request");
                 }
                 else if (model.asset_code == null)
                 {
-                    gp.StatusCode = 500;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "No Aset");
+                    result.StatusCode = 500;
+                    result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "No Aset");
                 }
                 else if (model.handout_site == null)
                 {
-                    gp.StatusCode = 500;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Site");
+                    result.StatusCode = 500;
+                    result.StatusMessage = string.Format(AppMessage.CORE_EMPTY_INPUT, "Site");
                 }
                 else
                 {
@@ -277,8 +277,8 @@ namespace ItServiceV1.Service.Ams
 
                     _handoutLayer.SaveChanges();
 
-                    gp.StatusCode = 200;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_SAVE_SUCCESS);
+                    result.StatusCode = 200;
+                    result.StatusMessage = string.Format(AppMessage.CORE_SAVE_SUCCESS);
                 }
 
             }
@@ -286,17 +286,17 @@ namespace ItServiceV1.Service.Ams
             {
                 var message = ex.InnerException?.InnerException == null ? ex.Message.ToString() : ex.InnerException.InnerException.ToString();
 
-                gp.StatusCode = 500;
-                gp.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, message);
+                result.StatusCode = 500;
+                result.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, message);
             }
 
-            return gp;
+            return result;
         }
 
         public ResultModel<AssetHandoutViewModel> Update(AssetHandoutViewModel model)
         {
 
-            ResultModel<AssetHandoutViewModel> gp = new ResultModel<AssetHandoutViewModel>();
+            ResultModel<AssetHandoutViewModel> result = new ResultModel<AssetHandoutViewModel>();
 
             try
             {
@@ -331,23 +331,23 @@ namespace ItServiceV1.Service.Ams
                     _handoutLayer.Update(get);
                     _handoutLayer.SaveChanges();
 
-                    gp.StatusCode = 200;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_SAVE_SUCCESS);
+                    result.StatusCode = 200;
+                    result.StatusMessage = string.Format(AppMessage.CORE_SAVE_SUCCESS);
                 }
                 else
                 {
-                    gp.StatusCode = 500;
-                    gp.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, "Data tidak ditemukan");
+                    result.StatusCode = 500;
+                    result.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, "Data tidak ditemukan");
                 }
             }
             catch (Exception ex)
             {
                 var message = ex.InnerException?.InnerException == null ? ex.Message.ToString() : ex.InnerException.InnerException.ToString();
 
-                gp.StatusCode = 500;
-                gp.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, message);
+                result.StatusCode = 500;
+                result.StatusMessage = string.Format(AppMessage.CORE_SAVE_FAIL, message);
             }
-            return gp;
+            return result;
         }
     }
 }
