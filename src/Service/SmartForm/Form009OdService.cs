@@ -52,7 +52,7 @@ namespace ItServiceV1.Service.SmartForm
                 var jabs = _jabLayer.Get().AsQueryable();
 
                 // ToList loads every form into memory before the name lookup loop runs.
-                var _dt = _009.Select(x => new Form009OdViewModel()
+                var _data = _009.Select(x => new Form009OdViewModel()
                 {
                     id_ss = x.IdSs,
                     ss_date = x.SsDate,
@@ -79,7 +79,7 @@ namespace ItServiceV1.Service.SmartForm
 
                 // Each form's name is looked up against the employee set one form at a time. Forms
                 // whose NIK has no employee keep an unset ss_name.
-                foreach(var item in _dt)
+                foreach(var item in _data)
                 {
                     var emp = emps.Where(x => x.NIK == item.ss_nik).FirstOrDefault();
                     if(emp != null)
@@ -88,7 +88,7 @@ namespace ItServiceV1.Service.SmartForm
                     }
                 }
 
-                result.Value = _dt;
+                result.Value = _data;
 
                 result.StatusCode = 200;
                 result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);

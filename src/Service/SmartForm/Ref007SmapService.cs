@@ -58,9 +58,9 @@ namespace ItServiceV1.Service.SmartForm
                         giving_category_desc = x.GivingCategoryDesc
                     });
 
-                    var refReult = refvalue.ToList();
+                    var refResult = refvalue.ToList();
 
-                    result.Value = refReult;
+                    result.Value = refResult;
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }
@@ -142,9 +142,9 @@ namespace ItServiceV1.Service.SmartForm
                         activity_desc = x.ActivityDesc,
                     });
 
-                    var refReult = activityResult.ToList();
+                    var refResult = activityResult.ToList();
 
-                    result.Value = refReult;
+                    result.Value = refResult;
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }
@@ -187,9 +187,9 @@ namespace ItServiceV1.Service.SmartForm
                         sub_category_desc = x.SubGivingCategoryDesc
                     });
 
-                    var refReult = subRefvalue.ToList();
+                    var refResult = subRefvalue.ToList();
 
-                    result.Value = refReult;
+                    result.Value = refResult;
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }
@@ -229,9 +229,9 @@ namespace ItServiceV1.Service.SmartForm
                         activity_desc = x.ActivityDesc,
                     });
 
-                    var refReult = activityResult.ToList();
+                    var refResult = activityResult.ToList();
 
-                    result.Value = refReult;
+                    result.Value = refResult;
                     result.StatusCode = 200;
                     result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
                 }

@@ -32,20 +32,20 @@ namespace ItServiceV1.Service.SmartForm
                                             .OrderBy(v => v.urutan)
                                             .AsQueryable();
 
-                var _queryParentViewModal = _queryParent.Select(x => new MenuMasterViewModel
+                var _queryParentViewModel = _queryParent.Select(x => new MenuMasterViewModel
                 {
                     id = x.id,
                     urutan = x.urutan,
                     nama = x.nama,
                     url = x.link
                 });
-                var _result1 = _queryParentViewModal.ToList();
-                foreach (var item in _result1)
+                var _parentList = _queryParentViewModel.ToList();
+                foreach (var item in _parentList)
                 {
                     item.children = new List<MenuMasterViewModel>();
                     var _queryChild = _menuLayer.Get().Where(j => j.parent == item.id.Value)
                         .AsQueryable();
-                    var _result2 = _queryChild.Select(y => new MenuMasterViewModel
+                    var _childList = _queryChild.Select(y => new MenuMasterViewModel
                     {
                         id = y.id,
                         parent = y.parent,
@@ -55,10 +55,10 @@ namespace ItServiceV1.Service.SmartForm
                         url = y.domain == "https://form.portal.example" ? y.link + "?id=" + id : y.link
 
                     }).ToList();
-                    item.children.AddRange(_result2);
+                    item.children.AddRange(_childList);
 
                 }
-                _result.Value = _result1;
+                _result.Value = _parentList;
                 _result.StatusCode = 200;
                 _result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
             }
@@ -81,7 +81,7 @@ namespace ItServiceV1.Service.SmartForm
                                              .Where(x => x.id == menuId)
                                              .AsQueryable();
 
-                var _queryParentViewModal = _queryParent.Select(x => new MenuMasterViewModel
+                var _queryParentViewModel = _queryParent.Select(x => new MenuMasterViewModel
                 {
                     id = x.id,
                     urutan = x.urutan,
@@ -89,8 +89,8 @@ namespace ItServiceV1.Service.SmartForm
                     url = x.link
                 });
 
-                var _result1 = _queryParentViewModal.ToList();
-                _result.Value = _result1;
+                var _parentList = _queryParentViewModel.ToList();
+                _result.Value = _parentList;
                 _result.StatusCode = 200;
                 _result.StatusMessage = string.Format(AppMessage.CORE_GET_SUCCESS);
             }
