@@ -43,21 +43,21 @@ namespace ItServiceV1.Service.Ams
             var result = new ResultModel<List<AssetBreakdownViewModel>>();
             try
             {
-                var breakdownLayer = this._breakdownLayer.Get().AsQueryable();
+                var queryBreakdown = this._breakdownLayer.Get().AsQueryable();
                 if (dept != null && dept != "")
                 {
-                    breakdownLayer = breakdownLayer.Where(x => x.ReportedDept == dept);
+                    queryBreakdown = queryBreakdown.Where(x => x.ReportedDept == dept);
                 }
                 if (sessSite != "JKT") {
-                    breakdownLayer = breakdownLayer.Where(x => x.ReportedSite == sessSite);
+                    queryBreakdown = queryBreakdown.Where(x => x.ReportedSite == sessSite);
                 }   
-                var assetLayer = this._assetLayer.Get().AsQueryable();
-                var typeLayer = this._typeLayer.Get().AsQueryable();
-                var empLayer = this._empLayer.Get().AsQueryable();
-                var jabLayer = this._jabLayer.Get().AsQueryable();
-                if (breakdownLayer.Count() > 0)
+                var queryAsset = this._assetLayer.Get().AsQueryable();
+                var queryType = this._typeLayer.Get().AsQueryable();
+                var queryEmp = this._empLayer.Get().AsQueryable();
+                var queryJab = this._jabLayer.Get().AsQueryable();
+                if (queryBreakdown.Count() > 0)
                 {
-                    var query = breakdownLayer.Select(x => new AssetBreakdownViewModel()
+                    var query = queryBreakdown.Select(x => new AssetBreakdownViewModel()
                     {
                         id_breakdown = x.IdBreakdown,
                         breakdown_number = x.AssetBreakdownNumber,
@@ -97,14 +97,14 @@ namespace ItServiceV1.Service.Ams
                     var resultQuery = query.ToList();
                     foreach(var item in resultQuery)
                     {
-                        var assetModel = assetLayer.Where(x => x.AssetCode == item.asset_number).FirstOrDefault();
-                        var assetType = typeLayer.Where(x => x.AssetTypeCode == item.type_code).FirstOrDefault();
-                        var reportedBy = empLayer.Where(x => x.NIK == item.reported_by).FirstOrDefault();
-                        var reportedLvl = jabLayer.Where(x => x.KodeJB == item.reported_level).FirstOrDefault();
-                        var acceptedBy = empLayer.Where(x => x.NIK == item.accepted_by).FirstOrDefault();
-                        var acceptedLvl = jabLayer.Where(x => x.KodeJB == item.accepted_lvl).FirstOrDefault();
-                        var validatedBy = empLayer.Where(x => x.NIK == item.hr_valid_by).FirstOrDefault();
-                        var validatedLvl = jabLayer.Where(x => x.KodeJB == item.hr_valid_lvl).FirstOrDefault();
+                        var assetModel = queryAsset.Where(x => x.AssetCode == item.asset_number).FirstOrDefault();
+                        var assetType = queryType.Where(x => x.AssetTypeCode == item.type_code).FirstOrDefault();
+                        var reportedBy = queryEmp.Where(x => x.NIK == item.reported_by).FirstOrDefault();
+                        var reportedLvl = queryJab.Where(x => x.KodeJB == item.reported_level).FirstOrDefault();
+                        var acceptedBy = queryEmp.Where(x => x.NIK == item.accepted_by).FirstOrDefault();
+                        var acceptedLvl = queryJab.Where(x => x.KodeJB == item.accepted_lvl).FirstOrDefault();
+                        var validatedBy = queryEmp.Where(x => x.NIK == item.hr_valid_by).FirstOrDefault();
+                        var validatedLvl = queryJab.Where(x => x.KodeJB == item.hr_valid_lvl).FirstOrDefault();
                         if(assetModel != null)
                         {
                             item.asset_name = assetModel.AssetName;

@@ -871,19 +871,19 @@ namespace ItServiceV1.Service.Ams
             var tahun = model.req_date.Year;
             string day = model.req_date.Day < 10 ? "0" + model.req_date.Day.ToString() : model.req_date.Day.ToString();
 
-            IOrderedQueryable<RequestModel> _daftarUser = _requestLayer.Get().Where(j => j.RequestSite == model.req_site && j.RequestDate.Year == tahun).AsQueryable()
+            IOrderedQueryable<RequestModel> _daftarRequest = _requestLayer.Get().Where(j => j.RequestSite == model.req_site && j.RequestDate.Year == tahun).AsQueryable()
               .OrderByDescending(j => j.RequestNumber);
 
-            if (_daftarUser.Count() == 0)
+            if (_daftarRequest.Count() == 0)
                 _generateNumber = "FPA000" + 1.ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
-            if (_daftarUser.Count() >= 1)
-                _generateNumber = "FPA000" + (_daftarUser.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
-            if (_daftarUser.Count() >= 9)
-                _generateNumber = "FPA00" + (_daftarUser.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
-            if (_daftarUser.Count() >= 99)
-                _generateNumber = "FPA0" + (_daftarUser.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
-            if (_daftarUser.Count() >= 999)
-                _generateNumber = "FPA" + (_daftarUser.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
+            if (_daftarRequest.Count() >= 1)
+                _generateNumber = "FPA000" + (_daftarRequest.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
+            if (_daftarRequest.Count() >= 9)
+                _generateNumber = "FPA00" + (_daftarRequest.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
+            if (_daftarRequest.Count() >= 99)
+                _generateNumber = "FPA0" + (_daftarRequest.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
+            if (_daftarRequest.Count() >= 999)
+                _generateNumber = "FPA" + (_daftarRequest.Count() + 1).ToString() + "-" + day + BssCoreV2.Constant.AppConstant.MonthCode.DcMonthNumber[model.req_date.Month.ToString()] + model.req_date.Year.ToString() + "-" + model.req_site;
 
             return _generateNumber;
         }
@@ -893,27 +893,27 @@ namespace ItServiceV1.Service.Ams
             string _generateNumber = string.Empty;
             var tahun = model.req_date.Year;
 
-            IOrderedQueryable<AssetHandoutModel> _daftarUser = _handoutLayer.Get().Where(j => j.AssetHandoutSite == model.req_site).AsQueryable()
+            IOrderedQueryable<AssetHandoutModel> _daftarHandout = _handoutLayer.Get().Where(j => j.AssetHandoutSite == model.req_site).AsQueryable()
               .OrderByDescending(j => j.AssetHandoutNumber);
 
-            if (_daftarUser.Count() == 0)
+            if (_daftarHandout.Count() == 0)
                 _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0000000" + 1.ToString();
-            if (_daftarUser.Count() >= 1)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0000000" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 9)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/000000" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 99)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/00000" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 999)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0000" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 9999)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/000" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 99999)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/00" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 999999)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0" + (_daftarUser.Count() + 1).ToString();
-            if (_daftarUser.Count() >= 9999999)
-                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/" + (_daftarUser.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 1)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0000000" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 9)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/000000" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 99)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/00000" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 999)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0000" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 9999)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/000" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 99999)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/00" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 999999)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/0" + (_daftarHandout.Count() + 1).ToString();
+            if (_daftarHandout.Count() >= 9999999)
+                _generateNumber = "STB/IT-BSS/" + model.req_site + "/" + tahun + "/" + (_daftarHandout.Count() + 1).ToString();
 
 
             return _generateNumber;
