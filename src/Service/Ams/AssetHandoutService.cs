@@ -240,8 +240,6 @@ namespace ItServiceV1.Service.Ams
 
             try
             {
-                var query = _handoutLayer.Get().AsQueryable();
-
                 if (model.req_number == null)
                 {
                     result.StatusCode = 500;

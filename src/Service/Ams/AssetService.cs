@@ -50,7 +50,6 @@ namespace ItServiceV1.Service.Ams
             {
 
                 var _data = _assetLayer.Get().AsQueryable();
-                var _dataLog = _assetLayer.GetLog().AsQueryable();
 
                 // Admins outside JKT only ever see their own site's assets; the site parameter is
                 // ignored for them.
@@ -189,7 +188,6 @@ namespace ItServiceV1.Service.Ams
 
                 var _data = _assetLayer.Get().Where(x => x.AssetUsedBy == nik).FirstOrDefault();
 
-                var _dataLog = _assetLayer.GetLog().AsQueryable();
 
                 if (_data != null)
                 {
@@ -424,8 +422,6 @@ namespace ItServiceV1.Service.Ams
 
             // Requires asset_received to have a value; the month and year of receipt set the
             // suffix of the new number.
-            var _year = model.asset_received.Value.Year;
-            var _month = model.asset_received.Value.Month;
             // Takes the last two digits of a four-digit year, e.g. 2024 gives "24".
             var _year2 = model.asset_received.Value.Year.ToString().Substring(2);
             // The month number is used as a string key, so months 1 to 12 map through the lookup

@@ -253,7 +253,6 @@ namespace ItServiceV1.Service.Ams
                     }
 
                     // pemasukan data pendukung pengajuan di 1 wadah
-                    item.req_detail = new RequestDetailViewModel();
                     item.req_detail = _data_detail;
                 }
 
@@ -502,7 +501,6 @@ namespace ItServiceV1.Service.Ams
                     }
 
                     // pemasukan data pendukung pengajuan di 1 wadah
-                    item.req_detail = new RequestDetailViewModel();
                     item.req_detail = _data_detail;
                 }
 

@@ -252,7 +252,6 @@ namespace ItServiceV1.Service.General
             try
             {
                 var _checkNik = _userLayer.Get().Where(x => x.Nik == model.username).FirstOrDefault();
-                var _emp = _empLayer.Get().Where(x => x.NIK == model.username).FirstOrDefault();
                 if (_checkNik == null)
                 {
                     _result.StatusCode = 302;

@@ -49,7 +49,6 @@ namespace ItServiceV1.Service.SmartForm
             {
                 var _009 = _009Layer.Get().AsQueryable();
                 var emps = _empLayer.Get().AsQueryable();
-                var jabs = _jabLayer.Get().AsQueryable();
 
                 // ToList loads every form into memory before the name lookup loop runs.
                 var _data = _009.Select(x => new Form009OdViewModel()
@@ -121,7 +120,6 @@ namespace ItServiceV1.Service.SmartForm
                     return result;
                 }
                 var emps = _empLayer.Get().AsQueryable();
-                var jabs = _jabLayer.Get().AsQueryable();
 
                 var _data = new Form009OdViewModel()
                 {
