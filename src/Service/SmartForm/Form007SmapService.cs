@@ -7,9 +7,6 @@ using ItServiceV1.ViewModel.SmartForm;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _ItLibLayer = ItLibraryV1.Layer;
-using _ItLibModel = ItLibraryV1.Model;
-using _HrMaster = HrLibraryV1.Model.Erp;
 using HrLibraryV1.Model.Erp;
 using HrLibraryV1.Layer;
 
