@@ -46,54 +46,54 @@ namespace ItServiceV1.Service.Ams
         public string GenerateHandoutNumber(RequestViewModel model)
         {
             var result = string.Empty;
-            var date = model.req_date.Year;
+            var tahun = model.req_date.Year;
             var getData = _handoutLayer.Get()
                                 .Where(j => j.AssetHandoutSite == model.req_site).AsQueryable()
                                 .OrderByDescending(j => j.AssetHandoutNumber);
 
             if (getData.Count() == 0)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/0000000" + 1;
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/0000000" + 1;
             }
 
             if (getData.Count() >= 1)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/0000000" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/0000000" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 9)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/000000" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/000000" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 99)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/00000" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/00000" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 999)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/0000" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/0000" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 9999)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/000" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/000" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 99999)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/00" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/00" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 999999)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/0" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/0" + (getData.Count() + 1);
             }
 
             if (getData.Count() >= 9999999)
             {
-                result = "STB/IT-RALRAREX/" + model.req_site + "/" + date + "/" + (getData.Count() + 1);
+                result = "STB/IT-RALRAREX/" + model.req_site + "/" + tahun + "/" + (getData.Count() + 1);
             }
 
 
