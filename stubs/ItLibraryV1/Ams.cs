@@ -298,7 +298,6 @@ namespace ItLibraryV1.Layer.Ams
     public class AssetLayer : StandInLayer<AssetModel>
     {
         public void SaveChange() => SaveChanges();
-        public IQueryable<AssetLogModel> GetLog() => Db.Set<AssetLogModel>();
         public void InsertLog(AssetLogModel model) => Db.Set<AssetLogModel>().Add(model);
     }
 
